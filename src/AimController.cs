@@ -3,7 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Moves the crosshair from mouse deltas, keeps it inside a margin at the screen edges, and exposes
 /// the shooting state and per-frame movement to the player.
+/// Runs before PlayerScript, which reads DeltaPositionX in its own Update.
 /// </summary>
+[DefaultExecutionOrder(-1)]
 public class AimController: MonoBehaviour {
 	public float speed = 10.0f;
     public bool IsShooting;
@@ -61,6 +63,7 @@ public class AimController: MonoBehaviour {
         } else if(screenAim.y > Screen.height - uiOffsetY) {
             transform.position = Camera.main.ScreenToWorldPoint(new Vector3(screenAim.x, Screen.height - uiOffsetY, screenAim.z));
         }
+        screenAim = Camera.main.WorldToScreenPoint(transform.position);
         if (screenAim.x < uiOffsetX) {
             transform.position = Camera.main.ScreenToWorldPoint(new Vector3(uiOffsetX, screenAim.y, screenAim.z));
         } else if (screenAim.x > Screen.width - uiOffsetX) {

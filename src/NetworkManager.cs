@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NetworkManager {
+public class NetworkManager : MonoBehaviour {
     public void CreateAServer(int port) {
         m_listenPort = port;
         m_useNat = Network.HavePublicAddress();
