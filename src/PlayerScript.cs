@@ -84,12 +84,12 @@ public class PlayerScript: ObjectScript {
 
         // Flip Action!
         if (aimObj.transform.position.x > transform.position.x) {
-            if (LookTo != 'd') {
+            if (LookTo != 'd' && !isFlipping) {
                 LookTo = 'd';
                 Flip();
             }
         } else if (aimObj.transform.position.x < transform.position.x) {
-            if (LookTo != 'e') {
+            if (LookTo != 'e' && !isFlipping) {
                 LookTo = 'e';
                 Flip();
             }
@@ -145,8 +145,8 @@ public class PlayerScript: ObjectScript {
     }
 
     /// <summary>
-    /// Requests made while the 0.3 s rotation runs are dropped. The caller updates LookTo either
-    /// way.
+    /// Requests made while the 0.3 s rotation runs are dropped. The caller waits for it to end before
+    /// it updates LookTo, so an aim that crossed back meanwhile turns the player once more.
     /// </summary>
     void Flip(){
         if (!isFlipping) {

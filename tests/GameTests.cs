@@ -76,6 +76,12 @@ public class GameTests {
         float x = Player.transform.position.x;
         Run("10 1 0");
         Near(x + 0.2f, Player.transform.position.x);
+
+        // The aim crosses back and forth within one turn: the player ends up facing it.
+        Run("1 -50 0");
+        Run("1 50 0");
+        Run("40 0 0");
+        Assert.Equal(180f, Player.transform.eulerAngles.y);
     }
 
     [Fact]
