@@ -106,7 +106,7 @@ public class AimController: MonoBehaviour {
     private void TouchAim () {
         aimAux = new GameObject();
         aimAux.name = "Aim Aux";
-        aimAux.transform.parent = transform.transform.parent;
+        aimAux.transform.parent = transform.parent;
         aimAux.AddComponent<CircleCollider2D>();
         aimAux.AddComponent<Rigidbody2D>();
         aimAux.GetComponent<CircleCollider2D>().radius = 0.3f;

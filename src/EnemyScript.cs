@@ -33,7 +33,7 @@ public class EnemyScript : ObjectScript {
     }
 
     void Attack() {
-        GameObject proj = GameObject.Instantiate(projetil) as GameObject;
+        GameObject proj = GameObject.Instantiate(projetil);
         proj.GetComponent<ProjectileScript>().parent = this;
         proj.transform.position = transform.position;
 

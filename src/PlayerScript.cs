@@ -97,7 +97,7 @@ public class PlayerScript: ObjectScript {
     }
 
     void Fire() {
-        GameObject proj = GameObject.Instantiate(projetil) as GameObject;
+        GameObject proj = GameObject.Instantiate(projetil);
         proj.GetComponent<ProjectileScript>().parent = this;
         proj.transform.position = transform.position;
         proj.GetComponent<ProjectileScript>().GoTo(m_aimController.aimPosition());
