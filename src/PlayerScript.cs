@@ -76,8 +76,7 @@ public class PlayerScript: ObjectScript {
         if (Input.GetMouseButtonDown(1)) {
             // The cast truncates toward zero, so an aim less than one unit away horizontally gives
             // 0 and no dash.
-            int startX = (int)(m_aimController.transform.position.x - transform.position.x);
-            Dash(startX);
+            Dash((int)(m_aimController.transform.position.x - transform.position.x));
         }
 
         m_lastFire += Time.deltaTime;
